@@ -1,0 +1,58 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Moves back and forth along x between startPos and endPos at speed units per second.
+/// </summary>
+[Serializable]
+public class scr_king : MonoBehaviour
+{
+    public float startPos;
+    public float endPos;
+    public float speed;
+    public bool flip;
+    public virtual void Update()
+    {
+        bool ax = true;
+        // When the bounds are reached, the object is clamped 0.01 inside them. This keeps the same
+        // check from firing again on the next frame.
+        if (!(transform.position.x < endPos))
+        {
+            flip = true;
+            var a = 0;
+            var l = transform.eulerAngles;
+            l.x = a;
+            transform.eulerAngles = l;
+            var c = endPos - 0.01f;
+            var n = transform.position;
+            n.x = c;
+            transform.position = n;
+        }
+        if (!(transform.position.x > startPos))
+        {
+            flip = false;
+            var e = startPos + 0.01f;
+            var o = transform.position;
+            o.x = e;
+            transform.position = o;
+        }
+        // The flip flag picks the direction. The two rotations mirror the sprite so it faces the
+        // way it moves.
+        if (flip == ax)
+        {
+            var g = transform.localPosition.x - speed * Time.deltaTime;
+            var r = transform.localPosition;
+            r.x = g;
+            transform.localPosition = r;
+            transform.eulerAngles = new Vector3(0, 90, 90);
+        }
+        else
+        {
+            var i = transform.localPosition.x + speed * Time.deltaTime;
+            var u = transform.localPosition;
+            u.x = i;
+            transform.localPosition = u;
+            transform.eulerAngles = new Vector3(180, 90, 90);
+        }
+    }
+}
