@@ -25,6 +25,37 @@ public class scr_gameMaster : MonoBehaviour
         if (!PlayerPrefs.HasKey("soulsExcaped"))
             PlayerPrefs.SetInt("soulsExcaped", 0);
     }
+    public virtual void Update()
+    {
+        bool c = true;
+        if (ableToTap == c)
+            if (Input.GetMouseButton(0) || Input.touchCount > 0)
+            {
+                var a = new RaycastHit();
+                var b = Camera.main.ScreenPointToRay(Input.mousePosition);
+                if (Physics.Raycast(b, out a, 100))
+                    if (a.collider.name == "obj_platform" || a.collider.name == "obj_platformOutSide")
+                    {
+                        // The copy is named as scr_checkPlace looks for it, and the tile goes, so
+                        // the sensors read a fire there and no tile.
+                        var f = Instantiate(obj_fire, a.collider.transform.position, Quaternion.identity);
+                        f.name = "obj_fire";
+                        a.collider.gameObject.SetActive(false);
+                        ableToTap = false;
+                        if (PlayerPrefs.GetInt("sound") == 1)
+                            audioSor.PlayOneShot(snd_flameOn);
+                        // A sensor over a gap gets no trigger, so its flags are cleared here.
+                        c1.GetComponent<scr_checkPlace>().ClearCheck();
+                        c2.GetComponent<scr_checkPlace>().ClearCheck();
+                        c3.GetComponent<scr_checkPlace>().ClearCheck();
+                        c4.GetComponent<scr_checkPlace>().ClearCheck();
+                        c5.GetComponent<scr_checkPlace>().ClearCheck();
+                        c6.GetComponent<scr_checkPlace>().ClearCheck();
+                        ChangeDemi();
+                        obj_deadSoulInPlay.GetComponent<scr_deadSoul>().Invoke("ChooseMove", 0.2f);
+                    }
+            }
+    }
     public virtual void TapAgain()
     {
         ableToTap = true;
