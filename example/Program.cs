@@ -153,7 +153,11 @@ public static class Game
         Console.WriteLine("music " + (GameObject.Find("obj_musicBox").GetComponent<AudioSource>().isPlaying ? "on" : "off"));
     }
 
-    static string Point(string name) => $"{Screen(GameObject.Find(name).transform.position).x} {Screen(GameObject.Find(name).transform.position).y}";
+    static string Point(string name)
+    {
+        var at = Screen(GameObject.Find(name).transform.position);
+        return $"{at.x} {at.y}";
+    }
 
     static char Mark(Vector3 at)
     {
