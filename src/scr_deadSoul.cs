@@ -123,8 +123,8 @@ public class scr_deadSoul : MonoBehaviour
         }
     }
     /// <summary>
-    /// Range(0, 6) yields 0 to 5, one per direction. If the chosen neighbour has no tile, the
-    /// method reschedules itself, so it keeps retrying until an open direction comes up.
+    /// Range(0, 6) yields 0 to 5, one per direction. If the chosen neighbour has no tile or holds
+    /// fire, the method reschedules itself, so it keeps retrying until an open direction comes up.
     /// </summary>
     public virtual void ChooseMove()
     {
@@ -133,7 +133,7 @@ public class scr_deadSoul : MonoBehaviour
         switch (a)
         {
             case 0:
-                if (left == c)
+                if (left == c && !fireLeft)
                 {
                     whichWayAlice = 0;
                     Invoke("Move", 0);
@@ -144,7 +144,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 1:
-                if (right == c)
+                if (right == c && !fireRight)
                 {
                     whichWayAlice = 1;
                     Invoke("Move", 0);
@@ -155,7 +155,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 2:
-                if (topRight == c)
+                if (topRight == c && !fireTopRight)
                 {
                     whichWayAlice = 2;
                     Invoke("Move", 0);
@@ -166,7 +166,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 3:
-                if (topLeft == c)
+                if (topLeft == c && !fireTopLeft)
                 {
                     whichWayAlice = 3;
                     Invoke("Move", 0);
@@ -177,7 +177,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 4:
-                if (bottomRight == c)
+                if (bottomRight == c && !fireBottomRight)
                 {
                     whichWayAlice = 4;
                     Invoke("Move", 0);
@@ -188,7 +188,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 5:
-                if (bottomLeft == c)
+                if (bottomLeft == c && !fireBottomLeft)
                 {
                     whichWayAlice = 5;
                     Invoke("Move", 0);

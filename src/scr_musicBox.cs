@@ -19,14 +19,14 @@ public class scr_musicBox : MonoBehaviour
     }
     public virtual void Start()
     {
-        if (PlayerPrefs.GetInt("sound") == 0)
+        if (PlayerPrefs.GetInt("sound", 1) == 0)
         {
             GetComponent<AudioSource>().enabled = false;
             // The soundOnOff flag is true when muted, the opposite of the preference value.
             soundOnOff = true;
             sound_spr.GetComponent<SpriteRenderer>().sprite = spr_off;
         }
-        if (PlayerPrefs.GetInt("sound") == 1)
+        if (PlayerPrefs.GetInt("sound", 1) == 1)
         {
             GetComponent<AudioSource>().enabled = true;
             soundOnOff = false;

@@ -107,7 +107,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Read().ContainsKey(key);
 
-        public static int GetInt(string key) => Read().GetValueOrDefault(key);
+        public static int GetInt(string key, int defaultValue = 0) => Read().GetValueOrDefault(key, defaultValue);
 
         public static void SetInt(string key, int value)
         {
