@@ -65,10 +65,9 @@ public class scr_deadSoul : MonoBehaviour
     }
     public virtual void Update()
     {
-        bool by = true;
         // While feasting, the soul steps toward the mouth by 0.05 in x and 0.1 in z each frame. It
         // only moves forward in z, so a mouth behind the soul is never reached on that axis.
-        if (feasting == by)
+        if (feasting)
         {
             if (!(transform.position.x >= mouth.x))
             {
@@ -89,7 +88,7 @@ public class scr_deadSoul : MonoBehaviour
                 transform.position = z;
             }
         }
-        if (creLight == by)
+        if (creLight)
         {
             // The spin is one degree per frame, so its speed depends on frame rate.
             rot++;
@@ -128,12 +127,11 @@ public class scr_deadSoul : MonoBehaviour
     /// </summary>
     public virtual void ChooseMove()
     {
-        bool c = true;
         var a = UnityEngine.Random.Range(0, 6);
         switch (a)
         {
             case 0:
-                if (left == c && !fireLeft)
+                if (left && !fireLeft)
                 {
                     whichWayAlice = 0;
                     Invoke("Move", 0);
@@ -144,7 +142,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 1:
-                if (right == c && !fireRight)
+                if (right && !fireRight)
                 {
                     whichWayAlice = 1;
                     Invoke("Move", 0);
@@ -155,7 +153,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 2:
-                if (topRight == c && !fireTopRight)
+                if (topRight && !fireTopRight)
                 {
                     whichWayAlice = 2;
                     Invoke("Move", 0);
@@ -166,7 +164,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 3:
-                if (topLeft == c && !fireTopLeft)
+                if (topLeft && !fireTopLeft)
                 {
                     whichWayAlice = 3;
                     Invoke("Move", 0);
@@ -177,7 +175,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 4:
-                if (bottomRight == c && !fireBottomRight)
+                if (bottomRight && !fireBottomRight)
                 {
                     whichWayAlice = 4;
                     Invoke("Move", 0);
@@ -188,7 +186,7 @@ public class scr_deadSoul : MonoBehaviour
                 }
                 break;
             case 5:
-                if (bottomLeft == c && !fireBottomLeft)
+                if (bottomLeft && !fireBottomLeft)
                 {
                     whichWayAlice = 5;
                     Invoke("Move", 0);
@@ -203,13 +201,13 @@ public class scr_deadSoul : MonoBehaviour
         // no tile. If all six hold fire, the soul is trapped. If any direction is a gap without
         // fire, the soul cannot move and escapes.
         if (!cantMove)
-            if (fireLeft == c || !left)
-                if (fireTopLeft == c || !topLeft)
-                    if (fireRight == c || !right)
-                        if (fireTopRight == c || !topRight)
-                            if (fireBottomRight == c || !bottomRight)
-                                if (fireBottomLeft == c || !bottomLeft)
-                                    if (!feasting && fireLeft == c && fireTopLeft == c && fireBottomLeft == c && fireRight == c && fireTopRight == c && fireBottomRight == c)
+            if (fireLeft || !left)
+                if (fireTopLeft || !topLeft)
+                    if (fireRight || !right)
+                        if (fireTopRight || !topRight)
+                            if (fireBottomRight || !bottomRight)
+                                if (fireBottomLeft || !bottomLeft)
+                                    if (!feasting && fireLeft && fireTopLeft && fireBottomLeft && fireRight && fireTopRight && fireBottomRight)
                                     {
                                         GetComponent<SpriteRenderer>().sprite = spr_burnt;
                                         GM.GetComponent<scr_gameMaster>().demi.GetComponent<Animation>().CrossFade("won");

@@ -27,8 +27,7 @@ public class scr_gameMaster : MonoBehaviour
     }
     public virtual void Update()
     {
-        bool c = true;
-        if (ableToTap == c)
+        if (ableToTap)
             if (Input.GetMouseButton(0) || Input.touchCount > 0)
             {
                 var a = new RaycastHit();

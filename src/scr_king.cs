@@ -13,7 +13,6 @@ public class scr_king : MonoBehaviour
     public bool flip;
     public virtual void Update()
     {
-        bool ax = true;
         // When the bounds are reached, the object is clamped 0.01 inside them. This keeps the same
         // check from firing again on the next frame.
         if (!(transform.position.x < endPos))
@@ -38,7 +37,7 @@ public class scr_king : MonoBehaviour
         }
         // The flip flag picks the direction. The two rotations mirror the sprite so it faces the
         // way it moves.
-        if (flip == ax)
+        if (flip)
         {
             var g = transform.localPosition.x - speed * Time.deltaTime;
             var r = transform.localPosition;

@@ -25,8 +25,7 @@ public class scr_menu : MonoBehaviour
     }
     public virtual void Update()
     {
-        bool c = true;
-        if (able == c)
+        if (able)
             if (Input.GetMouseButton(0) || Input.touchCount > 0)
             {
                 var a = new RaycastHit();
@@ -37,7 +36,7 @@ public class scr_menu : MonoBehaviour
                         Application.LoadLevel("scn_game");
                     // After a toggle, further toggles are locked for 0.5 s. This stops a held
                     // touch from flipping the setting every frame.
-                    if (ableToChangeSound == c)
+                    if (ableToChangeSound)
                     {
                         if (a.collider.name == "obj_sound")
                             if (PlayerPrefs.GetInt("sound") == 0)

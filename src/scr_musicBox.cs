@@ -40,14 +40,13 @@ public class scr_musicBox : MonoBehaviour
     /// </summary>
     public virtual void Changeroini()
     {
-        bool a = true;
         if (PlayerPrefs.GetInt("sound") == 0 && !soundOnOff)
         {
             GetComponent<AudioSource>().enabled = false;
             soundOnOff = true;
             sound_spr.GetComponent<SpriteRenderer>().sprite = spr_off;
         }
-        if (PlayerPrefs.GetInt("sound") == 1 && soundOnOff == a)
+        if (PlayerPrefs.GetInt("sound") == 1 && soundOnOff)
         {
             GetComponent<AudioSource>().enabled = true;
             soundOnOff = false;
