@@ -127,8 +127,7 @@ public class scr_deadSoul : MonoBehaviour
     /// </summary>
     public virtual void ChooseMove()
     {
-        var a = UnityEngine.Random.Range(0, 6);
-        switch (a)
+        switch (UnityEngine.Random.Range(0, 6))
         {
             case 0:
                 if (left && !fireLeft)
@@ -266,8 +265,7 @@ public class scr_deadSoul : MonoBehaviour
         PlayerPrefs.SetInt("soulsTrapped", PlayerPrefs.GetInt("soulsTrapped") + 1);
         textT.GetComponent<Text>().text = PlayerPrefs.GetInt("soulsTrapped").ToString();
         // Range(0, 4) yields 0 to 3, so a voice line plays in half the cases.
-        var a = UnityEngine.Random.Range(0, 4);
-        switch (a)
+        switch (UnityEngine.Random.Range(0, 4))
         {
             case 0:
                 if (PlayerPrefs.GetInt("sound") == 1)
@@ -285,7 +283,7 @@ public class scr_deadSoul : MonoBehaviour
     }
     public virtual void CreateBlood()
     {
-        var a = Instantiate(blood, new Vector3(0, 0, 4.5f), Quaternion.identity);
+        Instantiate(blood, new Vector3(0, 0, 4.5f), Quaternion.identity);
         Invoke("RestartLevel", 3);
         if (PlayerPrefs.GetInt("sound") == 1)
             audioSor.PlayOneShot(snd_feasting);
@@ -300,11 +298,9 @@ public class scr_deadSoul : MonoBehaviour
         textE.GetComponent<Text>().text = PlayerPrefs.GetInt("soulsExcaped").ToString();
         // The escape light always spawns at this fixed world position. Update then steers the soul
         // toward it.
-        var a = Instantiate(obj_light, new Vector3(-2.38f, 0, 6.76f), Quaternion.identity);
-        lightCreated = a;
+        lightCreated = Instantiate(obj_light, new Vector3(-2.38f, 0, 6.76f), Quaternion.identity);
         creLight = true;
-        var b = UnityEngine.Random.Range(0, 4);
-        switch (b)
+        switch (UnityEngine.Random.Range(0, 4))
         {
             case 0:
                 if (PlayerPrefs.GetInt("sound") == 1)

@@ -30,16 +30,15 @@ public class scr_gameMaster : MonoBehaviour
         if (ableToTap)
             if (Input.GetMouseButton(0) || Input.touchCount > 0)
             {
-                var a = new RaycastHit();
-                var b = Camera.main.ScreenPointToRay(Input.mousePosition);
-                if (Physics.Raycast(b, out a, 100))
-                    if (a.collider.name == "obj_platform" || a.collider.name == "obj_platformOutSide")
+                var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                if (Physics.Raycast(ray, out var hit, 100))
+                    if (hit.collider.name == "obj_platform" || hit.collider.name == "obj_platformOutSide")
                     {
                         // The copy is named as scr_checkPlace looks for it, and the tile goes, so
                         // the sensors read a fire there and no tile.
-                        var f = Instantiate(obj_fire, a.collider.transform.position, Quaternion.identity);
-                        f.name = "obj_fire";
-                        a.collider.gameObject.SetActive(false);
+                        var fire = Instantiate(obj_fire, hit.collider.transform.position, Quaternion.identity);
+                        fire.name = "obj_fire";
+                        hit.collider.gameObject.SetActive(false);
                         ableToTap = false;
                         if (PlayerPrefs.GetInt("sound") == 1)
                             audioSor.PlayOneShot(snd_flameOn);

@@ -28,17 +28,16 @@ public class scr_menu : MonoBehaviour
         if (able)
             if (Input.GetMouseButton(0) || Input.touchCount > 0)
             {
-                var a = new RaycastHit();
-                var b = Camera.main.ScreenPointToRay(Input.mousePosition);
-                if (Physics.Raycast(b, out a, 100))
+                var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                if (Physics.Raycast(ray, out var hit, 100))
                 {
-                    if (a.collider.name == "spr_menu5")
+                    if (hit.collider.name == "spr_menu5")
                         Application.LoadLevel("scn_game");
                     // After a toggle, further toggles are locked for 0.5 s. This stops a held
                     // touch from flipping the setting every frame.
                     if (ableToChangeSound)
                     {
-                        if (a.collider.name == "obj_sound")
+                        if (hit.collider.name == "obj_sound")
                             if (PlayerPrefs.GetInt("sound") == 0)
                                 PlayerPrefs.SetInt("sound", 1);
                             else
