@@ -10,7 +10,7 @@ public class scr_checkIfOut : MonoBehaviour
     {
         // The lost flag makes sure the escape is reported only once, even though this trigger
         // fires on every physics step.
-        if (other.GetComponent<Collider>().name == "obj_platformOutSide" && !lost)
+        if (other.name == "obj_platformOutSide" && !lost)
         {
             obj_deadSoulInPlay.GetComponent<scr_deadSoul>().Invoke("SadDemi", 0);
             lost = true;

@@ -34,7 +34,7 @@ public class scr_checkPlace : MonoBehaviour
             obj_deadSoulInPlay.GetComponent<scr_deadSoul>().bottomLeft = false;
         if (gameObject.name == "bottomRight")
             obj_deadSoulInPlay.GetComponent<scr_deadSoul>().bottomRight = false;
-        if (other.GetComponent<Collider>().name == "obj_platform" || other.GetComponent<Collider>().name == "obj_platformOutSide")
+        if (other.name == "obj_platform" || other.name == "obj_platformOutSide")
         {
             if (gameObject.name == "left")
             {
@@ -42,32 +42,32 @@ public class scr_checkPlace : MonoBehaviour
                 // The stored target is the tile centre raised 0.75, so the soul lands on top of
                 // the tile rather than inside it. For example, a tile at (1, 0, 2) gives (1, 0.75,
                 // 2).
-                lHitPoint = other.GetComponent<Collider>().transform.position + new Vector3(0, 0.75f, 0);
+                lHitPoint = other.transform.position + new Vector3(0, 0.75f, 0);
             }
             if (gameObject.name == "right")
             {
                 obj_deadSoulInPlay.GetComponent<scr_deadSoul>().right = true;
-                rHitPoint = other.GetComponent<Collider>().transform.position + new Vector3(0, 0.75f, 0);
+                rHitPoint = other.transform.position + new Vector3(0, 0.75f, 0);
             }
             if (gameObject.name == "topLeft")
             {
                 obj_deadSoulInPlay.GetComponent<scr_deadSoul>().topLeft = true;
-                tlHitPoint = other.GetComponent<Collider>().transform.position + new Vector3(0, 0.75f, 0);
+                tlHitPoint = other.transform.position + new Vector3(0, 0.75f, 0);
             }
             if (gameObject.name == "topRight")
             {
                 obj_deadSoulInPlay.GetComponent<scr_deadSoul>().topRight = true;
-                trHitPoint = other.GetComponent<Collider>().transform.position + new Vector3(0, 0.75f, 0);
+                trHitPoint = other.transform.position + new Vector3(0, 0.75f, 0);
             }
             if (gameObject.name == "bottomLeft")
             {
                 obj_deadSoulInPlay.GetComponent<scr_deadSoul>().bottomLeft = true;
-                blHitPoint = other.GetComponent<Collider>().transform.position + new Vector3(0, 0.75f, 0);
+                blHitPoint = other.transform.position + new Vector3(0, 0.75f, 0);
             }
             if (gameObject.name == "bottomRight")
             {
                 obj_deadSoulInPlay.GetComponent<scr_deadSoul>().bottomRight = true;
-                brHitPoint = other.GetComponent<Collider>().transform.position + new Vector3(0, 0.75f, 0);
+                brHitPoint = other.transform.position + new Vector3(0, 0.75f, 0);
             }
         }
         // Fire flags use the same clear-then-set order. A fire that is gone stops counting on the
@@ -84,7 +84,7 @@ public class scr_checkPlace : MonoBehaviour
             obj_deadSoulInPlay.GetComponent<scr_deadSoul>().fireBottomLeft = false;
         if (gameObject.name == "bottomRight")
             obj_deadSoulInPlay.GetComponent<scr_deadSoul>().fireBottomRight = false;
-        if (other.GetComponent<Collider>().name == "obj_fire")
+        if (other.name == "obj_fire")
         {
             if (gameObject.name == "left")
                 obj_deadSoulInPlay.GetComponent<scr_deadSoul>().fireLeft = true;
