@@ -18,38 +18,33 @@ public class scr_king : MonoBehaviour
         if (!(transform.position.x < endPos))
         {
             flip = true;
-            var a = 0;
             var l = transform.eulerAngles;
-            l.x = a;
+            l.x = 0;
             transform.eulerAngles = l;
-            var c = endPos - 0.01f;
             var n = transform.position;
-            n.x = c;
+            n.x = endPos - 0.01f;
             transform.position = n;
         }
         if (!(transform.position.x > startPos))
         {
             flip = false;
-            var e = startPos + 0.01f;
             var o = transform.position;
-            o.x = e;
+            o.x = startPos + 0.01f;
             transform.position = o;
         }
         // The flip flag picks the direction. The two rotations mirror the sprite so it faces the
         // way it moves.
         if (flip)
         {
-            var g = transform.localPosition.x - speed * Time.deltaTime;
             var r = transform.localPosition;
-            r.x = g;
+            r.x = transform.localPosition.x - speed * Time.deltaTime;
             transform.localPosition = r;
             transform.eulerAngles = new Vector3(0, 90, 90);
         }
         else
         {
-            var i = transform.localPosition.x + speed * Time.deltaTime;
             var u = transform.localPosition;
-            u.x = i;
+            u.x = transform.localPosition.x + speed * Time.deltaTime;
             transform.localPosition = u;
             transform.eulerAngles = new Vector3(180, 90, 90);
         }
