@@ -69,19 +69,19 @@ public class scr_deadSoul : MonoBehaviour
         // only moves forward in z, so a mouth behind the soul is never reached on that axis.
         if (feasting)
         {
-            if (!(transform.position.x >= mouth.x))
+            if (transform.position.x < mouth.x)
             {
                 var p = transform.position;
                 p.x = transform.position.x + 0.05f;
                 transform.position = p;
             }
-            if (!(transform.position.x <= mouth.x))
+            if (transform.position.x > mouth.x)
             {
                 var u = transform.position;
                 u.x = transform.position.x - 0.05f;
                 transform.position = u;
             }
-            if (!(transform.position.z >= mouth.z))
+            if (transform.position.z < mouth.z)
             {
                 var z = transform.position;
                 z.z = transform.position.z + 0.1f;
@@ -100,20 +100,20 @@ public class scr_deadSoul : MonoBehaviour
                 Destroy(obj_checkOutsider, 0);
                 blah = true;
             }
-            if (!(transform.position.x >= lightCreated.transform.position.x))
+            if (transform.position.x < lightCreated.transform.position.x)
             {
                 var ad = transform.position;
                 ad.x = transform.position.x + 0.05f;
                 transform.position = ad;
             }
-            if (!(transform.position.x <= lightCreated.transform.position.x))
+            if (transform.position.x > lightCreated.transform.position.x)
             {
                 var ai = transform.position;
                 ai.x = transform.position.x - 0.05f;
                 transform.position = ai;
             }
             // The soul stops 0.2 short of the light in z.
-            if (!(transform.position.z >= lightCreated.transform.position.z - 0.2f))
+            if (transform.position.z < lightCreated.transform.position.z - 0.2f)
             {
                 var an = transform.position;
                 an.z = transform.position.z + 0.1f;
@@ -223,14 +223,14 @@ public class scr_deadSoul : MonoBehaviour
                                     }
                                     else
                                         if (!feasting)
-                                    {
-                                        // The cantMove flag blocks any further Move and keeps
-                                        // ChangeDemi from resetting the animation.
-                                        cantMove = true;
-                                        Invoke("SadDemi", 0);
-                                        Destroy(obj_checkOutsider, 0);
-                                        screenBlocker.SetActive(true);
-                                    }
+                                        {
+                                            // The cantMove flag blocks any further Move and keeps
+                                            // ChangeDemi from resetting the animation.
+                                            cantMove = true;
+                                            Invoke("SadDemi", 0);
+                                            Destroy(obj_checkOutsider, 0);
+                                            screenBlocker.SetActive(true);
+                                        }
     }
     public virtual void Move()
     {

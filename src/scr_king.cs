@@ -15,7 +15,7 @@ public class scr_king : MonoBehaviour
     {
         // When the bounds are reached, the object is clamped 0.01 inside them. This keeps the same
         // check from firing again on the next frame.
-        if (!(transform.position.x < endPos))
+        if (transform.position.x >= endPos)
         {
             flip = true;
             var l = transform.eulerAngles;
@@ -25,7 +25,7 @@ public class scr_king : MonoBehaviour
             n.x = endPos - 0.01f;
             transform.position = n;
         }
-        if (!(transform.position.x > startPos))
+        if (transform.position.x <= startPos)
         {
             flip = false;
             var o = transform.position;
